@@ -111,7 +111,7 @@ namespace UnityEngine
             return component != null;
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -137,10 +137,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
@@ -278,12 +274,7 @@ namespace UnityEngine
         /// </summary>
         public static void Frame()
         {
-            foreach (MonoBehaviour behaviour in live.OfType<MonoBehaviour>().ToList())
-            {
-                if (Runs(behaviour) && awoken.Contains(behaviour) && started.Add(behaviour))
-                    Call(behaviour, "Start");
-            }
-
+            StartPending();
             if (EventSystems.EventSystem.current)
                 EventSystems.EventSystem.current.Process();
 
@@ -333,6 +324,19 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Start before the first Update: at the start of each frame, and right after a scene
+        /// loads, so that what the host shows of a new scene is its started state.
+        /// </summary>
+        static void StartPending()
+        {
+            foreach (MonoBehaviour behaviour in live.OfType<MonoBehaviour>().ToList())
+            {
+                if (Runs(behaviour) && awoken.Contains(behaviour) && started.Add(behaviour))
+                    Call(behaviour, "Start");
+            }
+        }
+
         static bool Runs(MonoBehaviour behaviour) => !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
 
         static void Call(Component component, string method)
@@ -360,6 +364,7 @@ namespace UnityEngine
             building = false;
             foreach (Component component in live.Skip(firstNew).ToList())
                 Enable(component);
+            StartPending();
         }
 
         internal static void Wake(GameObject root)
