@@ -214,7 +214,6 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal object waitingFor;
         internal float resumeAt;
-        internal int startFrame;
         internal bool done;
     }
 
@@ -274,6 +273,8 @@ namespace UnityEngine
         /// </summary>
         public static void Frame()
         {
+            // Coroutines started during this frame have already run to their first yield.
+            List<Coroutine> running = coroutines.ToList();
             StartPending();
             if (EventSystems.EventSystem.current)
                 EventSystems.EventSystem.current.Process();
@@ -284,7 +285,7 @@ namespace UnityEngine
                     Call(behaviour, "Update");
             }
 
-            foreach (Coroutine coroutine in coroutines.ToList())
+            foreach (Coroutine coroutine in running)
                 Step(coroutine);
             coroutines.RemoveAll(c => c.done);
 
@@ -472,7 +473,7 @@ namespace UnityEngine
         /// </summary>
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var coroutine = new Coroutine { owner = owner, routine = routine, startFrame = frameCount };
+            var coroutine = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(coroutine);
             Advance(coroutine);
             return coroutine;
@@ -494,7 +495,7 @@ namespace UnityEngine
 
         static void Step(Coroutine coroutine)
         {
-            if (coroutine.done || coroutine.startFrame == frameCount)
+            if (coroutine.done)
                 return;
             if (!coroutine.owner || !coroutine.owner.gameObject.activeInHierarchy)
             {
