@@ -35,7 +35,7 @@ public class JobTests
         Assert.NotNull(game.Line("Stamper"));
         Assert.Null(game.Line("StamperImage"));
         Assert.Contains("cursor shown", game.Screen);
-        game.Do("wait 3");
+        game.Do($"click {game.Centre("StampArea")}", "wait 3");
         Assert.DoesNotContain("scene InputName", game.Output);
 
         game.Do($"click {game.Centre("Stamper")}", $"click {game.Centre("StampArea")}", "wait 1.9");
