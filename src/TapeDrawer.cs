@@ -147,7 +147,8 @@ public class TapeDrawer : MonoBehaviour
 			}
 
 			// Register placed tape and enforce max 9
-			RegisterTape(activeTape);
+			if (!DestroyIfTooThin(activeTape))
+				RegisterTape(activeTape);
 		}
 
 		// Finish editing this piece of tape

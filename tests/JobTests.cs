@@ -122,7 +122,7 @@ public class JobTests
         Assert.Equal(new[] { "TapeStrip(Clone) 700,680 1250,708 tape", "TapeStrip(Clone) 700,480 1250,508 tape" },
             game.Screen.Where(line => line.StartsWith("TapeStrip")));
 
-        game.Do("drag 300 694 500 694", "drag 2 694 8 694");
+        game.Do("drag 300 694 500 694", "drag 2 694 8 694", "click 1000 600", "drag 1000 600 1011 600");
         Assert.Equal(2, game.Count("TapeStrip(Clone)"));
 
         for (int y = 100; y <= 400; y += 40)
