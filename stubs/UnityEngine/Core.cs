@@ -245,7 +245,7 @@ namespace UnityEngine
         internal static string pendingScene;
         static bool building;
 
-        public static int frameCount { get; private set; }
+        internal static int frameCount;
 
         /// <summary>
         /// Clears any earlier game, runs the BeforeSceneLoad methods, then loads the first scene.
