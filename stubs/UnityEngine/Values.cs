@@ -93,22 +93,14 @@ namespace UnityEngine
         public bool Contains(Vector2 point) => point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y;
     }
 
+    /// <summary>
+    /// Art is blank, so a colour is its alpha alone.
+    /// </summary>
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
         public float a;
 
-        public Color(float r, float g, float b, float a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        public static Color white => new Color(1, 1, 1, 1);
+        public static Color white => new Color { a = 1 };
     }
 
     public static class Mathf
