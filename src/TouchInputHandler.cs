@@ -19,6 +19,7 @@ public class TouchInputHandler : MonoBehaviour
 	private bool isTouching;
 	private Vector2 touchStartPosition;
 	private bool longPressTriggered;
+	private bool isDoubleTap;
 
 	// Button states
 	private bool primaryDown;
@@ -113,7 +114,8 @@ public class TouchInputHandler : MonoBehaviour
 		float timeSinceLastTap = Time.unscaledTime - lastTapTime;
 		// A second tap within the threshold is secondary only; primary is not set, so it does not
 		// start tape.
-		if (timeSinceLastTap <= doubleTapThreshold)
+		isDoubleTap = timeSinceLastTap <= doubleTapThreshold;
+		if (isDoubleTap)
 		{
 			// Double tap detected
 			secondaryDown = true;
@@ -154,8 +156,8 @@ public class TouchInputHandler : MonoBehaviour
 			// Short tap without hold -> space down (Return)
 			spaceDown = true;
 
-			// Record tap time for double tap detection
-			lastTapTime = Time.unscaledTime;
+			// Record tap time for double tap detection; the second tap of a double tap keeps it reset
+			if (!isDoubleTap) lastTapTime = Time.unscaledTime;
 		}
 	}
 

@@ -243,5 +243,9 @@ public class JobTests
         game.Do($"tap {game.Centre("TapeTool")}", "wait 1", "doubletap 1600 100");
         Assert.Null(game.Line("TaperCursor"));
         Assert.NotNull(game.Line("TapeTool"));
+
+        // A third quick tap is a new single tap: the stamper picked by the second one stamps.
+        game.Do("wait 1", "tap 1600 100", $"tap {game.Centre("StamperTool")}", "tap 1600 100");
+        Assert.Equal("1520,20 1680,180 stamp", game.Line("Stamp(Clone)"));
     }
 }
