@@ -52,9 +52,9 @@ public class Newspaper : MonoBehaviour
 
             rectTransform.anchoredPosition = Vector2.LerpUnclamped(startPos, endPos, t);
             Vector3 euler = rectTransform.localEulerAngles;
-            // Euler angles read back in 0..360, so from 350 to -10 the angle turns the long way,
-            // nearly a full circle.
-            euler.z = Mathf.LerpUnclamped(startRot, endRot, t);
+            // Euler angles read back in 0..360, so LerpAngle turns the short way, from 350 to -10 by
+            // 0 rather than nearly a full circle.
+            euler.z = Mathf.LerpAngle(startRot, endRot, t);
             rectTransform.localEulerAngles = euler;
 
             yield return null;

@@ -48,9 +48,9 @@ public class ReviewSlip : MonoBehaviour
 
             rectTransform.anchoredPosition = Vector2.LerpUnclamped(startPos, endPos, t);
             Vector3 euler = rectTransform.localEulerAngles;
-            // Euler angles read back in 0..360, so a negative end tilt can make the slip spin the
-            // long way round.
-            euler.z = Mathf.LerpUnclamped(startRot, endRot, t);
+            // Euler angles read back in 0..360, so LerpAngle turns the short way, from 350 to -10 by
+            // 0 rather than nearly a full circle.
+            euler.z = Mathf.LerpAngle(startRot, endRot, t);
             rectTransform.localEulerAngles = euler;
 
             yield return null;

@@ -113,6 +113,15 @@ namespace UnityEngine
 
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 
+        /// <summary>
+        /// Turns from a to b the short way round, whatever turn of the circle either is given in.
+        /// </summary>
+        public static float LerpAngle(float a, float b, float t)
+        {
+            float delta = ((b - a) % 360 + 540) % 360 - 180;
+            return a + delta * Clamp01(t);
+        }
+
         public static float Pow(float f, float p) => (float)System.Math.Pow(f, p);
     }
 
