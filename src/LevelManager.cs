@@ -330,13 +330,13 @@ public class LevelManager : MonoBehaviour
             }
 
             GameObject newspaperInstance = Instantiate(newspaperPrefab, otherPapers.transform);
-            RectTransform newspaperRal = newspaperInstance.GetComponent<RectTransform>();
-            newspaperRal.anchoredPosition = newspaperInitialPosition;
+            RectTransform newspaperRT = newspaperInstance.GetComponent<RectTransform>();
+            newspaperRT.anchoredPosition = newspaperInitialPosition;
 
             Newspaper newspaper = newspaperInstance.GetComponent<Newspaper>();
             newspaper?.SlideIn(currentOutcomeString);
 
-            previousNewspaper = newspaperRal;
+            previousNewspaper = newspaperRT;
 
             yield return new WaitForSecondsRealtime(0.5f);
 

@@ -98,11 +98,11 @@ public class Result : MonoBehaviour
     void UpdateSealSprite()
     {
         // Gives 0, 1 or 2, picking each seal colour about a third of the time.
-        int buildNumber = UnityEngine.Random.Range(0, 3);
+        int sealIndex = UnityEngine.Random.Range(0, 3);
 
-        if (buildNumber == 0)
+        if (sealIndex == 0)
             sealImage.sprite = redSeal;
-        else if (buildNumber == 1)
+        else if (sealIndex == 1)
             sealImage.sprite = greenSeal;
         else
             sealImage.sprite = purpleSeal;

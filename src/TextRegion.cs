@@ -37,7 +37,7 @@ public class TextRegion : MonoBehaviour
 	{
 		var b = regionCollider.bounds;
 
-		int c = 0, h = 0;
+		int sampleCount = 0, hitCount = 0;
 
 		// Make padding relative to region size so thin regions are sampled correctly.
 		float padX = b.size.x * 0.05f;
@@ -60,13 +60,13 @@ public class TextRegion : MonoBehaviour
 
 				Vector2 p = new Vector2(x, y);
 
-				c++;
-				if (Physics2D.OverlapPoint(p, tapeMask) != null) h++;
+				sampleCount++;
+				if (Physics2D.OverlapPoint(p, tapeMask) != null) hitCount++;
 			}
 		}
 
 		// Zero or negative sample counts give no samples and count as uncovered.
-		float cov = (c == 0) ? 0f : (float)h / c;
+		float cov = (sampleCount == 0) ? 0f : (float)hitCount / sampleCount;
 		return isCovered = cov >= requiredCoverage;
 	}
 }
