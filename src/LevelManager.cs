@@ -118,8 +118,6 @@ public class LevelManager : MonoBehaviour
             GameObject doc = documents[i];
 
             RectTransform rt = doc.GetComponent<RectTransform>();
-            Vector2 pos = rt.anchoredPosition; //x = 0, y = -96
-
             // The old position is ignored; y is always set to -96.
             rt.anchoredPosition = new Vector2(-1300 * (i + 1), -96);
         }
@@ -162,7 +160,7 @@ public class LevelManager : MonoBehaviour
         // Single evaluation step
         evaluation = EvaluateGame();
         // A document with no text regions divides 0 by 0, which gives NaN for a float.
-        scorePercentagePerRound = (float)evaluation.Item1 / (float)evaluation.Item2;
+        scorePercentagePerRound = (float)evaluation.Item1 / evaluation.Item2;
 
         // Only animates when the document's own list index matches the counter, which MoveDocument
         // advances after the slips are shown.
@@ -173,7 +171,7 @@ public class LevelManager : MonoBehaviour
 
             isInTransition = true;
 
-            StartCoroutine(MoveDocument((currentDocument).GetComponent<RectTransform>(), 1300, 0.5f, true, currentDocument));
+            StartCoroutine(MoveDocument(currentDocument.GetComponent<RectTransform>(), 1300, 0.5f, true, currentDocument));
             StartCoroutine(MoveDocument(rope, 1300, 0.5f));
         }
 
@@ -203,7 +201,7 @@ public class LevelManager : MonoBehaviour
         Debug.Log("End Level");
         // Zero total with zero score gives NaN, which fails every rank threshold and leaves rank
         // F.
-        scorePercantagePerLevel = (float)currentScore / (float)totalPossibleScore;
+        scorePercantagePerLevel = (float)currentScore / totalPossibleScore;
 
         nextPaperIndicator.ChangeSprite();
         result.UpdateResult();

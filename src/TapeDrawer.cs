@@ -255,8 +255,7 @@ public class TapeDrawer : MonoBehaviour
 	{
 		if (tapeParameters == null) return false;
 
-		float minWidth = minTapeWidth;
-		if (tape.rect.width < minWidth)
+		if (tape.rect.width < minTapeWidth)
 		{
 			Destroy(tape.gameObject);
 			activeTape = null;

@@ -49,13 +49,13 @@ public class TextRegion : MonoBehaviour
 		for (int sy = 0; sy < samplesY; sy++)
 		{
 			// Handle rows=1 -> center row
-			float ty = (samplesY == 1) ? 0.5f : sy / (float)(samplesY - 1);
+			float ty = (samplesY == 1) ? 0.5f : sy / (samplesY - 1);
 			float y = Mathf.Lerp(minY, maxY, ty);
 
 			for (int sx = 0; sx < samplesX; sx++)
 			{
 				// Handle cols=1 -> center column
-				float tx = (samplesX == 1) ? 0.5f : sx / (float)(samplesX - 1);
+				float tx = (samplesX == 1) ? 0.5f : sx / (samplesX - 1);
 				float x = Mathf.Lerp(minX, maxX, tx);
 
 				Vector2 p = new Vector2(x, y);
